@@ -78,8 +78,11 @@ namespace Update.ViewModels
             // If no stream is returned, the "Eula" resource stays unset.
             if (sri != null)
             {
-                string content = new StreamReader(sri.Stream).ReadToEnd();
-                Application.Current.Resources["Eula"] = content;
+                using (var reader = new StreamReader(sri.Stream))
+                {
+                    string content = reader.ReadToEnd();
+                    Application.Current.Resources["Eula"] = content;
+                }
             }
         }
 
