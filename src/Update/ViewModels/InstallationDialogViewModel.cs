@@ -280,7 +280,7 @@ namespace Update.ViewModels
                 Tagline = cfg.TaglineKey == null ? null : InstallerLoc.L(cfg.TaglineKey);
                 WorksWithText = cfg.WorksWithKey == null
                     ? null
-                    : InstallerLoc.L(cfg.WorksWithKey, 24 - cfg.NamedServices);
+                    : InstallerLoc.L(cfg.WorksWithKey, Showcase.ServiceCount - cfg.NamedServices);
 
                 Features = cfg.Features.Select(f => new FeatureItem
                 {
