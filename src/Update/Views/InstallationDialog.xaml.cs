@@ -8,11 +8,11 @@ namespace Update.Views
     /// </summary>
     internal partial class InstallationDialog : UserControl
     {
-        public InstallationDialog(InstallationDialogViewModel dx)
+        public InstallationDialog(InstallationDialogViewModel viewModel)
         {
             // DataContext is set before InitializeComponent, so bindings see the view model
             // immediately.
-            DataContext = dx;
+            DataContext = viewModel;
             this.InitializeComponent();
         }
     }
