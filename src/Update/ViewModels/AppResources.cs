@@ -80,16 +80,14 @@ namespace Update.ViewModels
             {
                 using (var reader = new StreamReader(sri.Stream))
                 {
-                    string content = reader.ReadToEnd();
-                    Application.Current.Resources["Eula"] = content;
+                    Application.Current.Resources["Eula"] = reader.ReadToEnd();
                 }
             }
         }
 
         public static BitmapImage LogoFor(string appName)
         {
-            bool isDark = AppSkin.Current.IsDark;
-            string variant = isDark ? "dark" : "light";
+            string variant = AppSkin.Current.IsDark ? "dark" : "light";
             return new BitmapImage(
                 new Uri(
                     "pack://application:,,,/Resources/" + appName + "/logo-" + variant + ".png",
