@@ -221,7 +221,7 @@ public partial class InstallWindow : Window
     
     private LanguageType GetCurrentLanguageType()
     {
-        string currentLanguage = System.Globalization.CultureInfo.CurrentCulture.Name;
+        string currentLanguage = CultureInfo.CurrentCulture.Name;
         if (currentLanguage.StartsWith("ja", StringComparison.OrdinalIgnoreCase))
         {
             return LanguageType.Japan;
@@ -260,7 +260,7 @@ public partial class InstallWindow : Window
             }
 
             // 使用系统默认浏览器打开链接
-            System.Diagnostics.Process.Start(new ProcessStartInfo
+            Process.Start(new ProcessStartInfo
             {
                 FileName = url,
                 UseShellExecute = true

@@ -790,7 +790,7 @@ namespace Update.ViewModels
     // host stay null for family rows).
     class AppLinkItem
     {
-        public System.Windows.Media.ImageSource Icon { get; set; }
+        public ImageSource Icon { get; set; }
         public string Name { get; set; }
         public string Tagline { get; set; }
         public string Host { get; set; }
